@@ -18,16 +18,58 @@ public class GameMasterScript : MonoBehaviour
     /// </summary>
     public Toggle EasyToggle, HardToggle;
 
-    public void StartGame() { }
+    private void Start()
+    {
+        Global.Player = Player;
+        Global.PS = Player.GetComponent<PlayerScript>();
+        Global.Station = Station;
+        Global.StationHatch = StationHatch;
+        StationHatch.SetActive(false);
+        LaserFlash.SetActive(false);
+
+        StartCanvas.SetActive(true);
+        BackstoryCanvas.SetActive(false);
+        MovementCanvas.SetActive(false);
+        EndCanvas.SetActive(false);
+
+        // Nothing runs until the start button is pressed
+        Global.DoNotRun = true;
+    }
+
+    public void StartGame()
+    {
+        Global.EasyDifficulty = EasyToggle.isOn;
+        StartCanvas.SetActive(false);
+
+        Global.CurrentAir = Global.AIR_START;
+        Global.CurrentPower = Global.POWER_START;
+        GetComponent<SetupMasterScript>().Initialize();
+        GetComponent<RunMasterScript>().Initialize();
+
+        Global.DoNotRun = false;
+    }
      
-    public void ShowBackstoryCanvas() { }
-    public void HideBackstoryCanvas() { }
-    public void ShowMovementCanvas() { }
-    public void HideMovementCanvas() { }
+    public void ShowBackstoryCanvas() { BackstoryCanvas.SetActive(true); }
+    public void HideBackstoryCanvas() { BackstoryCanvas.SetActive(false); }
+    public void ShowMovementCanvas() { MovementCanvas.SetActive(true); }
+    public void HideMovementCanvas() { MovementCanvas.SetActive(false); }
 
-    public void EndGame(string reason, bool Sub, float thyme) { }
+    public void EndGame(string reason, bool Sub, float thyme)
+    {
+        // Stops the run's scripts, so EndGame is not called again
+        Global.DoNotRun = true;
 
-    public void RemoveFlash() { }
+        endDescription.text = reason;
+        EndCanvas.SetActive(true);
+        if (Sub)
+        {
+            LaserFlash.SetActive(true);
+            Invoke("RemoveFlash", 0.2f);
+        }
+        Invoke("AllDone", thyme);
+    }
 
-    public void AllDone() { }
+    public void RemoveFlash() { LaserFlash.SetActive(false); }
+
+    public void AllDone() { SceneManager.LoadScene(0); }
 }

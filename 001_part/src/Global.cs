@@ -46,11 +46,18 @@ public class Global : MonoBehaviour
     // Globals of AnimalScript //
     public static bool DoNotRun;
 
-    public static bool TargetReached(Vector3 vec1, Vector3 vec2) { return false; }
+    /// <summary>
+    /// Compares x and z only: the sub swims at y = 1 toward points at the player's height.
+    /// </summary>
+    public static bool TargetReached(Vector3 vec1, Vector3 vec2)
+    {
+        vec1.y = vec2.y;
+        return Vector3.Distance(vec1, vec2) < PLAYER_AT_HATCH;
+    }
 
-    public static bool GetRandomTrueFalse() { return false; }
+    public static bool GetRandomTrueFalse() { return Random.Range(0, 2) == 0; }
 
-    public static bool GetOneInN(int n) { return false; }
+    public static bool GetOneInN(int n) { return Random.Range(0, n) == 0; }
 
 
     /// <summary>
@@ -66,10 +73,42 @@ public class Global : MonoBehaviour
         [HideInInspector]
         public float CurrentVolume, CurrentPitch, CurrentPan;
 
-        public void SetCurrent(float CVolume, float CPitch, float CPan) { }
-        public void IncrementCurrent() { }
+        // Glide toward a target: the step per frame and the frames left (0 once there)
+        [HideInInspector]
+        public int FramesLeft;
+        private float TargetVolume, TargetPitch, TargetPan;
+        private float StepVolume, StepPitch, StepPan;
 
-        public void SetTarget(float TVolume, float TPitch, float TPan, int Frames) { }
+        public void SetCurrent(float CVolume, float CPitch, float CPan)
+        {
+            CurrentVolume = CVolume;
+            CurrentPitch = CPitch;
+            CurrentPan = CPan;
+            AS.volume = CurrentVolume * MasterVolume;
+            AS.pitch = CurrentPitch * MasterPitch;
+            AS.panStereo = CurrentPan;
+        }
+
+        public void IncrementCurrent()
+        {
+            if (FramesLeft == 0) return;
+            FramesLeft--;
+            if (FramesLeft == 0)
+                SetCurrent(TargetVolume, TargetPitch, TargetPan);
+            else
+                SetCurrent(CurrentVolume + StepVolume, CurrentPitch + StepPitch, CurrentPan + StepPan);
+        }
+
+        public void SetTarget(float TVolume, float TPitch, float TPan, int Frames)
+        {
+            TargetVolume = TVolume;
+            TargetPitch = TPitch;
+            TargetPan = TPan;
+            StepVolume = (TVolume - CurrentVolume) / Frames;
+            StepPitch = (TPitch - CurrentPitch) / Frames;
+            StepPan = (TPan - CurrentPan) / Frames;
+            FramesLeft = Frames;
+        }
     }
 
 

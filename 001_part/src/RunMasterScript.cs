@@ -3,9 +3,8 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 
-public class RunMasterScript : MonoBehaviour
+public partial class RunMasterScript : MonoBehaviour
 {
-    private enum enumActType { ONE_ANIMAL, TWO_ANIMALS, SUB }
     /// <summary>
     /// Pairs an act type with the world position where that act is placed.
     /// </summary>
@@ -17,7 +16,6 @@ public class RunMasterScript : MonoBehaviour
         public strucActsToBePlaced(enumActType AT, Vector3 P) { ActType = AT; Position = P; }
     }
 
-    public GameObject Arrow;
     /// <summary>
     /// Scales full air onto the slider: 150 × 0.6666667 = 100.
     /// </summary>
@@ -26,16 +24,4 @@ public class RunMasterScript : MonoBehaviour
     /// Same factor as air, since power also starts at 150, so full power maps to 100.
     /// </summary>
     public Slider PowerSlider; public const float POWER_FACTOR = 0.6666667f;
-    public Slider DistanceSlider;
-    public GameObject Display_Sub, DisplayAnimal_1, DisplayAnimal_2, DisplayAnimal_3;
-    public Camera PlayerCamera, AimCamera;
-
-    public List<AudioClip> Ichthyosaur_Sound, KillerWhale_Sound, ReefShark_Sound;
-    public List<GameObject> AnimalPrefabs;
-    public GameObject Sub_Prefab;
-
-
-    public void Initialize() { }
-
-    public void AnimalShocked() { }
 }

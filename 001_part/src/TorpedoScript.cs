@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TorpedoScript : MonoBehaviour
+public partial class TorpedoScript : MonoBehaviour
 {
     /// <summary>
     /// Set at launch and hidden from the Inspector, though public to the launching script.

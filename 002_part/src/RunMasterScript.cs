@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class RunMasterScript : MonoBehaviour
+public partial class RunMasterScript : MonoBehaviour
 {
     private float PlayerToStationStart;
     private float PlayerToStationDistance;
@@ -13,12 +13,6 @@ public class RunMasterScript : MonoBehaviour
     private Vector3 LastPoint;
 
     private float StartTime;
-
-    public Slider AirSlider;
-    public const float AIR_FACTOR = 100f / 150f;
-
-    public Slider PowerSlider;
-    public const float POWER_FACTOR = 100f / 150f;
 
     public Slider DistanceSlider;
 
@@ -60,18 +54,6 @@ public class RunMasterScript : MonoBehaviour
     private int nActsToBePlaced;
 
     //--------------------------------------
-
-    private struct strucActsToBePlaced
-    {
-        public enumActType ActType;
-        public Vector3 Position;
-
-        public strucActsToBePlaced(enumActType AT, Vector3 P)
-        {
-            ActType = AT;
-            Position = P;
-        }
-    }
 
     public void Initialize()
     {

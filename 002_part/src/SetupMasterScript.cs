@@ -1,12 +1,10 @@
 using UnityEngine;
 
-public class SetupMasterScript : MonoBehaviour
+public partial class SetupMasterScript : MonoBehaviour
 {
-    public GameObject Habitat;
     private const float PLAYER_TO_HABITAT_DISTANCE = 10f;
     private const float HABITAT_LINE_Z = -60f;
 
-    public GameObject Station;
     private const float STATION_LINE_Z = 60f;
 
     private const float MIN_X = -50f;

@@ -1,11 +1,12 @@
 using UnityEngine;
 using UnityEngine.AI;
 
-public class SubScript : MonoBehaviour
+public partial class SubScript : MonoBehaviour
 {
     private NavMeshAgent Agent;
     private Vector3 Target;
 
+    // Local enum //
     private enum enumState { GOTO_CENTER, GOTO_END, ATTACK };
     private enumState State;
 
@@ -20,8 +21,6 @@ public class SubScript : MonoBehaviour
     private Vector3 PlayerForward;
 
     private Quaternion rot90;
-
-    public AudioClip Klaxon;
 
     private Rigidbody RB;
     private AudioSource AS;

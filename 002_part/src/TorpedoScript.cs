@@ -1,17 +1,14 @@
 using UnityEngine;
 
-public class TorpedoScript : MonoBehaviour
+public partial class TorpedoScript : MonoBehaviour
 {
     /// <summary>
     /// SPEED is not used; motion is FRAME_DISTANCE per fixed step, 0.3 units, so at the default 50
     /// steps per second about 15 units per second.
     /// </summary>
     private const float SPEED = 15f;
-    [HideInInspector] public Vector3 StartPosition;
-    [HideInInspector] public bool Ready;
 
     private const float MAX_DISTANCE = 20f;
-    [HideInInspector] public Vector3 StartHeading;
 
     private const float FRAME_DISTANCE = .3f;
 
