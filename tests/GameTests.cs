@@ -120,12 +120,12 @@ public class GameTests
         StartRun(1);
         Player.forward = new Vector3(0, 0, 1);
         Hold(KeyCode.S, 2490);
-        Assert.Equal(WALKED_POWER(2490 * 0.06f), RMS.PowerSlider.value, 1);
+        Assert.Equal(PowerLeftAfter(2490 * 0.06f), RMS.PowerSlider.value, 1);
         Hold(KeyCode.S, 20);
         Assert.True(Ended("Power is gone"));
     }
 
-    static float WALKED_POWER(float path) => (150 - path) * RunMasterScript.POWER_FACTOR;
+    static float PowerLeftAfter(float path) => (150 - path) * RunMasterScript.POWER_FACTOR;
 
     [Fact]
     public void TargetReached_compares_the_sea_floor_plane_only()
@@ -142,7 +142,7 @@ public class GameTests
         Player.forward = toStation;
         Hold(KeyCode.W, 100);
         Assert.Equal(PlayerScript.enumState.WALKING_FORWARD, Global.PS.State);
-        Assert.Equal(WALKED_POWER(6), RMS.PowerSlider.value, 1);
+        Assert.Equal(PowerLeftAfter(6), RMS.PowerSlider.value, 1);
         Assert.Equal(6, RMS.DistanceSlider.value, 1);
         Hold(KeyCode.W, (int)(toStation.magnitude / 0.06f) - 100);
         Assert.True(Global.StationHatch.activeSelf);

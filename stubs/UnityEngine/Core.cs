@@ -19,7 +19,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(Vector3 a, float d) => d * a;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -35,10 +34,10 @@ namespace UnityEngine
         {
             float m = current.magnitude, a = Angle(current, target) * Quaternion.Deg2Rad;
             m += Math.Clamp(target.magnitude - m, -maxMagnitudeDelta, maxMagnitudeDelta);
-            if (a <= maxRadiansDelta) return target.normalized * m;
+            if (a <= maxRadiansDelta) return m * target.normalized;
             Vector3 axis = Cross(current, target);
             if (axis.magnitude < 1e-6f) axis = up;
-            return (Quaternion.AngleAxis(maxRadiansDelta * Quaternion.Rad2Deg, axis) * current).normalized * m;
+            return m * (Quaternion.AngleAxis(maxRadiansDelta * Quaternion.Rad2Deg, axis) * current).normalized;
         }
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
