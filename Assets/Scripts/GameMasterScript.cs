@@ -54,19 +54,19 @@ public class GameMasterScript : MonoBehaviour
     public void ShowMovementCanvas() { MovementCanvas.SetActive(true); }
     public void HideMovementCanvas() { MovementCanvas.SetActive(false); }
 
-    public void EndGame(string reason, bool Sub, float thyme)
+    public void EndGame(string reason, bool lasered, float delay)
     {
         // Stops the run's scripts, so EndGame is not called again
         Global.DoNotRun = true;
 
         endDescription.text = reason;
         EndCanvas.SetActive(true);
-        if (Sub)
+        if (lasered)
         {
             LaserFlash.SetActive(true);
             Invoke("RemoveFlash", 0.2f);
         }
-        Invoke("AllDone", thyme);
+        Invoke("AllDone", delay);
     }
 
     public void RemoveFlash() { LaserFlash.SetActive(false); }
