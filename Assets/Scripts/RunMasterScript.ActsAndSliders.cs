@@ -19,9 +19,11 @@ public partial class RunMasterScript : MonoBehaviour
     /// <summary>
     /// Scales full air onto the slider: 150 × 0.6666667 = 100.
     /// </summary>
-    public Slider AirSlider; public const float AIR_FACTOR = 0.6666667f;  // (150-50) / 150
+    public Slider AirSlider;
+    public const float AIR_FACTOR = 100f / 150f;
     /// <summary>
     /// Same factor as air, since power also starts at 150, so full power maps to 100.
     /// </summary>
-    public Slider PowerSlider; public const float POWER_FACTOR = 0.6666667f;
+    public Slider PowerSlider;
+    public const float POWER_FACTOR = 100f / 150f;
 }

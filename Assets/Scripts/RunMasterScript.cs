@@ -100,7 +100,7 @@ public partial class RunMasterScript : MonoBehaviour
         }
         //---------------
         //count down air supply
-        Global.CurrentAir = 150f - (Time.time - StartTime);
+        Global.CurrentAir = Global.AIR_START - (Time.time - StartTime);
         // Slider runs 0..100: a full 150 seconds of air times 100/150 gives 100, so 75 seconds
         // left shows as 50.
         AirSlider.value = Global.CurrentAir * AIR_FACTOR;
@@ -115,7 +115,7 @@ public partial class RunMasterScript : MonoBehaviour
             LastPoint = Global.Player.transform.position;
             // Power is spent per unit of path length, not straight-line progress, so turning or
             // backing up also drains it; 150 units of movement empties it.
-            Global.CurrentPower = 150f - DistanceTravelled;
+            Global.CurrentPower = Global.POWER_START - DistanceTravelled;
             PowerSlider.value = Global.CurrentPower * POWER_FACTOR;
             if (Global.CurrentPower <= 0f)
             {
